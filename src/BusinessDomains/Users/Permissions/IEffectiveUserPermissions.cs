@@ -1,0 +1,8 @@
+namespace Reliable.BusinessDomains.Users.Permissions
+{
+    public interface IEffectiveUserPermissions
+    {
+        long RoleMask { get; }
+        int AccessLevel { get; }
+    }
+}

@@ -1,0 +1,8 @@
+namespace Reliable.BusinessDomains.Users.PermittedSystems
+{
+    public interface ISystemInfo
+    {
+        int Id { get; }
+        string Name { get; }
+    }
+}
