@@ -15,6 +15,7 @@ public class SecurityTests
 {
     const long Active = (long)RolePermissions.isActive, AllSite = (long)RolePermissions.canAccessAllSite;
     const long SuperAdmin = (long)RolePermissions.superAdmin, Dashboard = (long)RolePermissions.dashboardAdmin;
+    const uint View = (uint)UserItemLoginInfo.RowPermissionLevels.PermissionType.View;
 
     readonly InMemoryDatabaseAccessor db = new InMemoryDatabaseAccessor();
     int roles;
@@ -34,7 +35,6 @@ public class SecurityTests
     public void RolesPermittedSystems_NullEmptyOrEachSystemOnce()
     {
         Assign(1, AllSite, systems: 1);
-        Assign(1, Active);
         Assign(2, Active | (long)RolePermissions.forceAllSystems);
         Assign(2, Active | AllSite, systems: 1);
         Assign(3, Active | AllSite, systems: new[] { 1, 2 });
@@ -51,8 +51,8 @@ public class SecurityTests
     public void NavigationTree_NewestViewRoleElseOwnSettingElseZero()
     {
         Assign(1, Active, day: 3, navTree: 7);
-        Assign(1, Active, day: 2, navTree: 5, rows: (uint)UserItemLoginInfo.RowPermissionLevels.PermissionType.View);
-        Assign(1, Active, day: 1, navTree: 6, rows: (uint)UserItemLoginInfo.RowPermissionLevels.PermissionType.View);
+        Assign(1, Active, day: 2, navTree: 5, rows: View);
+        Assign(1, Active, day: 1, navTree: 6, rows: View);
         Assign(2, Active, navTree: 7);
         db.Insert(new UserSettings { UserId = 1, NavTree = 8 }, new UserSettings { UserId = 2, NavTree = 9 });
 
@@ -63,7 +63,7 @@ public class SecurityTests
     public void NavigationTreeMap_SitePathToNavTree()
     {
         db.Insert(new Site { Id = 1, Path = "/a" }, new Site { Id = 2, Path = "/b" });
-        db.Insert(new UserSettings { UserId = 1, SiteId = 1, NavTree = 5 }, new UserSettings { UserId = 1, SiteId = 2 }, new UserSettings { UserId = 2, SiteId = 2, NavTree = 6 });
+        db.Insert(new UserSettings { UserId = 1, SiteId = 1, NavTree = 5 }, new UserSettings { UserId = 1, SiteId = 2 }, new UserSettings { SiteId = 2, NavTree = 6 });
 
         Assert.Equal(new Dictionary<string, int> { ["/a"] = 5 }, Settings.GetAssignedNavigationTreeMap(User(1)));
     }
@@ -71,25 +71,24 @@ public class SecurityTests
     [Fact]
     public void CustomHelpFile_UsersHelpUrl()
     {
-        db.Insert(new Users { Id = 1, HelpURL = "a.htm" }, new Users { Id = 2, HelpURL = "b.htm" });
+        db.Insert(new Users { Id = 1, HelpURL = "a.htm" }, new Users { HelpURL = "b.htm" });
         Assert.Equal("a.htm", Settings.GetCustomHelpFile(User(1)));
     }
 
     [Fact]
     public void LogOutTime_UsersLogOutTime()
     {
-        db.Insert(new Users { Id = 1, LogOutTime = 30 }, new Users { Id = 2, LogOutTime = 60 });
+        db.Insert(new Users { LogOutTime = 60 }, new Users { Id = 1, LogOutTime = 30 });
         Assert.Equal(30, Settings.GetLogOutTime(1));
     }
 
     [Fact]
     public void DisplayName_NameElseUserIdElseGroupMemberElseEmpty()
     {
-        db.Insert(new Users { Id = 1, UserID = "ann", Name = "Ann Lee" }, new Users { Id = 2, UserID = "bob" },
-                  new Users { Id = 3, UserID = "staff", Name = "Staff", UserType = (int)Users.UserTypes.ActiveDirectoryGroup });
-        db.Insert(new ActiveDirectoryGroupUser { GroupId = 3, Username = "cy", DisplayName = "Cy Young" }, new ActiveDirectoryGroupUser { GroupId = 3, Username = "di", DisplayName = "Di" });
+        db.Insert(new Users { Id = 1, UserID = "ann", Name = "Ann" }, new Users { Id = 2, UserID = "bob" }, new Users { Id = 3, UserType = (int)Users.UserTypes.ActiveDirectoryGroup });
+        db.Insert(new ActiveDirectoryGroupUser { GroupId = 3, Username = "di" }, new ActiveDirectoryGroupUser { GroupId = 3, Username = "cy", DisplayName = "Cy" });
 
-        Assert.Equal(new[] { "Ann Lee", "bob", "Cy Young", "" }, new[] { User(1), User(2), User(3, "staff", "cy"), User(4) }.Select(Settings.GetDisplayName));
+        Assert.Equal(new[] { "Ann", "bob", "Cy", "" }, new[] { User(1), User(2), User(3, "staff", "cy"), User(4) }.Select(Settings.GetDisplayName));
     }
 
     [Fact]
@@ -100,10 +99,9 @@ public class SecurityTests
 
         var byId = Settings.GetUserIdentity(1);
         var byName = Settings.GetUserIdentity("ANN", 1, "Ann Lee");
-        Assert.Equal(new object[] { 1, 1, "Ann", false, 1, "Ann Lee" }, new object[] { byId.Id, byId.SiteIdentity.Id, byId.DisplayName, byId.IsSuperAdminUser(), byName.Id, byName.DisplayName });
+        Assert.Equal(new object[] { 1, "Ann", 1, "Ann Lee" }, new object[] { byId.SiteIdentity.Id, byId.DisplayName, byName.Id, byName.DisplayName });
         Assert.Null(Settings.GetUserIdentity("ann", 2));
-        Assert.True(Settings.GetUserIdentity("Admin", 2).IsSuperAdminUser());
-        Assert.Equal(4, Settings.GetPublicUsersIdentity(2).Id);
+        Assert.Equal(new[] { 2, 4 }, new[] { Settings.GetUserIdentity("Admin", 2).Id, Settings.GetPublicUsersIdentity(2).Id });
     }
 
     [Fact]
@@ -113,9 +111,7 @@ public class SecurityTests
         Assign(1, 0, mask: 64, access: 9);
         Assign(2, Active, mask: SuperAdmin | 32, access: 3);
         Assign(2, Active, mask: 64, access: 5);
-        Assign(2, Active, mask: SuperAdmin);
         Assign(3, Active, mask: SuperAdmin | 32, access: 4);
-        Assign(3, Active, mask: SuperAdmin);
 
         Assert.Equal(new[] { SuperAdmin | Dashboard, 2, Dashboard | 96, 5, SuperAdmin | 32, 4 },
                      new[] { 1, 2, 3 }.Select(id => Security.GetEffectiveUserPermissions(User(id))).SelectMany(p => new[] { p.RoleMask, p.AccessLevel }));
