@@ -33,15 +33,15 @@ var security = new UsersSecurityAccessor(context, new RolesPermittedSystems(role
 var ann = settings.GetUserIdentity(1);
 var permissions = security.GetEffectiveUserPermissions(ann);
 
-Console.WriteLine("J1 ann's systems: " + string.Join(", ", rolesSystems.GetRolesPermittedSystemsForUser(1).Select(system => system.Name)));
-Console.WriteLine("J2 ann's navigation tree: " + settings.GetAssignedNavigationTree(ann));
-Console.WriteLine("J3 ann's navigation trees: " + string.Join(", ", settings.GetAssignedNavigationTreeMap(ann)));
-Console.WriteLine("J4 ann's help file: " + settings.GetCustomHelpFile(ann));
-Console.WriteLine("J5 display names: " + settings.GetDisplayName(ann) + ", " + settings.GetDisplayName(settings.GetUserIdentity(2)) + ", " + settings.GetDisplayName(settings.GetUserIdentity("staff", 1, "cy")));
-Console.WriteLine("J6 'ADMIN' from site 2: user " + settings.GetUserIdentity("ADMIN", 2).Id + "; site 2's public user: " + settings.GetPublicUsersIdentity(2).Id);
-Console.WriteLine("J7 ann's log-out time: " + settings.GetLogOutTime(1));
-Console.WriteLine("J8 ann's RoleMask " + permissions.RoleMask + ", AccessLevel " + permissions.AccessLevel);
-Console.WriteLine("J9 ann may use system 1: " + security.CanUserAccessSystem(ann, 1) + ", system 3: " + security.CanUserAccessSystem(ann, 3) + "; bob restricted: " + security.HasRestrictedSystemAccess(settings.GetUserIdentity(2)));
+Console.WriteLine("ann's systems: " + string.Join(", ", rolesSystems.GetRolesPermittedSystemsForUser(1).Select(system => system.Name)));
+Console.WriteLine("ann's navigation tree: " + settings.GetAssignedNavigationTree(ann));
+Console.WriteLine("ann's navigation trees: " + string.Join(", ", settings.GetAssignedNavigationTreeMap(ann)));
+Console.WriteLine("ann's help file: " + settings.GetCustomHelpFile(ann));
+Console.WriteLine("display names: " + settings.GetDisplayName(ann) + ", " + settings.GetDisplayName(settings.GetUserIdentity(2)) + ", " + settings.GetDisplayName(settings.GetUserIdentity("staff", 1, "cy")));
+Console.WriteLine("'ADMIN' from site 2: user " + settings.GetUserIdentity("ADMIN", 2).Id + "; site 2's public user: " + settings.GetPublicUsersIdentity(2).Id);
+Console.WriteLine("ann's log-out time: " + settings.GetLogOutTime(1));
+Console.WriteLine("ann's RoleMask " + permissions.RoleMask + ", AccessLevel " + permissions.AccessLevel);
+Console.WriteLine("ann may use system 1: " + security.CanUserAccessSystem(ann, 1) + ", system 3: " + security.CanUserAccessSystem(ann, 3) + "; bob restricted: " + security.HasRestrictedSystemAccess(settings.GetUserIdentity(2)));
 
 // The caller's IPermittedSystemsAccessor: answers from the systems that the user's roles permit.
 class RolesPermittedSystems : IPermittedSystemsAccessor
