@@ -5,9 +5,9 @@ namespace Reliable.BusinessDomains.Users.Permissions
 {
     public interface IUsersSecurityAccessor
     {
-        bool CanUserAccessSystem(IUserIdentity userId, int systemId);
-        IEffectiveUserPermissions GetEffectiveUserPermissions(IUserIdentity userId);
-        ICollection<ISystemInfo> GetPermittedSystemsCollection(IUserIdentity userId);
-        bool HasRestrictedSystemAccess(IUserIdentity userId);
+        bool CanUserAccessSystem(IUserIdentity userIdentity, int systemId);
+        IEffectiveUserPermissions GetEffectiveUserPermissions(IUserIdentity userIdentity);
+        ICollection<ISystemInfo> GetPermittedSystemsCollection(IUserIdentity userIdentity);
+        bool HasRestrictedSystemAccess(IUserIdentity userIdentity);
     }
 }

@@ -6,9 +6,9 @@ namespace Reliable.DataPersistence.Users.Permissions
 {
     public partial class UsersSecurityAccessor
     {
-        private IList<AppliedRolesSettings> GetAppliedRolesSettings(IUserIdentity userId)
+        private IList<AppliedRolesSettings> GetAppliedRolesSettings(IUserIdentity userIdentity)
         {
-            return userRolesContext.UserRoles.Where(userRole => userRole.UserId == userId.Id && (userRole.Role.SettingsMask & (long)RolePermissions.isActive) != 0)
+            return userRolesContext.UserRoles.Where(userRole => userRole.UserId == userIdentity.Id && (userRole.Role.SettingsMask & (long)RolePermissions.isActive) != 0)
                                    .OrderByDescending(userRole => userRole.Added)
                                    .Select(userRole => new AppliedRolesSettings
                                    {
@@ -21,9 +21,9 @@ namespace Reliable.DataPersistence.Users.Permissions
                                    .ToList();
         }
 
-        private EffectiveUserPermissions GetUserPermissions(IUserIdentity userId)
+        private EffectiveUserPermissions GetUserPermissions(IUserIdentity userIdentity)
         {
-            return userRolesContext.Users.Where(user => user.Id == userId.Id)
+            return userRolesContext.Users.Where(user => user.Id == userIdentity.Id)
                                    .Select(user => new EffectiveUserPermissions { RoleMask = user.RoleMask, AccessLevel = user.AccessLevel })
                                    .FirstOrDefault() ?? new EffectiveUserPermissions();
         }

@@ -18,17 +18,17 @@ namespace Reliable.DataPersistence.Users.Permissions
             this.permittedSystemsAccessor = permittedSystemsAccessor;
         }
 
-        public bool CanUserAccessSystem(IUserIdentity userId, int systemId)
+        public bool CanUserAccessSystem(IUserIdentity userIdentity, int systemId)
         {
-            if (userId.IsSuperAdminUser()) { return true; }
+            if (userIdentity.IsSuperAdminUser()) { return true; }
 
-            return permittedSystemsAccessor.CheckIfUserHasAccessToSystem(userId.SiteIdentity.Id, userId.Id, systemId);
+            return permittedSystemsAccessor.CheckIfUserHasAccessToSystem(userIdentity.SiteIdentity.Id, userIdentity.Id, systemId);
         }
 
-        public IEffectiveUserPermissions GetEffectiveUserPermissions(IUserIdentity userId)
+        public IEffectiveUserPermissions GetEffectiveUserPermissions(IUserIdentity userIdentity)
         {
-            var appliedRolesSettings = GetAppliedRolesSettings(userId);
-            EffectiveUserPermissions basePermissions = GetUserPermissions(userId);
+            var appliedRolesSettings = GetAppliedRolesSettings(userIdentity);
+            EffectiveUserPermissions basePermissions = GetUserPermissions(userIdentity);
 
             if (appliedRolesSettings == null || !appliedRolesSettings.Any())
             {
@@ -38,14 +38,14 @@ namespace Reliable.DataPersistence.Users.Permissions
             return GetUserPermissionsFromRoles(appliedRolesSettings, basePermissions);
         }
 
-        public ICollection<ISystemInfo> GetPermittedSystemsCollection(IUserIdentity userId)
+        public ICollection<ISystemInfo> GetPermittedSystemsCollection(IUserIdentity userIdentity)
         {
-            return permittedSystemsAccessor.GetPermittedSystems(userId.SiteIdentity.Id, userId.Id).ToArray();
+            return permittedSystemsAccessor.GetPermittedSystems(userIdentity.SiteIdentity.Id, userIdentity.Id).ToArray();
         }
 
-        public bool HasRestrictedSystemAccess(IUserIdentity userId)
+        public bool HasRestrictedSystemAccess(IUserIdentity userIdentity)
         {
-            return !permittedSystemsAccessor.CheckUserHasUnrestrictedAccess(userId.SiteIdentity.Id, userId.Id);
+            return !permittedSystemsAccessor.CheckUserHasUnrestrictedAccess(userIdentity.SiteIdentity.Id, userIdentity.Id);
         }
 
         private EffectiveUserPermissions GetUserPermissionsFromRoles(IList<AppliedRolesSettings> appliedRolesSettings, EffectiveUserPermissions usersBasePermissions)
