@@ -52,7 +52,7 @@ namespace Reliable.DataPersistence.Users.Permissions
         {
             EffectiveUserPermissions userRolesBasedPermissions = new EffectiveUserPermissions
             {
-                RoleMask = (long)0,
+                RoleMask = 0,
                 AccessLevel = 0
             };
 
