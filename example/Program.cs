@@ -1,4 +1,4 @@
-// The caller's part: fills the in-memory database, joins the library's classes and calls each job once.
+// The caller's part: fills the in-memory database, joins the library's classes and calls each query once.
 using System;
 using System.Collections.Generic;
 using System.Linq;
